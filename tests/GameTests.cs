@@ -49,6 +49,7 @@ public class GameTests {
     [Fact]
     public void FinishingLevelTwoLoadsTheLobby () {
         StartLevel (2);
+        Assert.Equal (1f, Car ().position.x);
         RunUntil (() => Application.loadedLevelName == "Lobby");
         
         Assert.Equal ("Lobby", Application.loadedLevelName);
