@@ -211,7 +211,7 @@ public class MovementController : MonoBehaviour {
             // Requires an object at CanvasUI/Glass in the scene, or transform access on null
             // throws.
             Transform glass = GameObject.Find("CanvasUI/Glass").transform;
-            Transform canvasSign = (Transform) Instantiate (signUIPrefab, glass.position, Quaternion.identity,glass);
+            Transform canvasSign = Instantiate (signUIPrefab, glass.position, Quaternion.identity,glass);
             canvasSign.GetComponent<DisplaySign>().Initiate (sign);
             
             canvasSign.name = "Sign " + sign.image;
