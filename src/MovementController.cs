@@ -149,9 +149,7 @@ public class MovementController : MonoBehaviour {
         float x = monument.tileIndex[0] + monument.positionOnTile.x - 1;
         float y = columns - monument.tileIndex[1] - 1 + monument.positionOnTile.y - 1;
         
-        RoadPoint result = new RoadPoint (x, y);
-        
-        return result;
+        return new RoadPoint (x, y);
     }
     
     /// <summary>
