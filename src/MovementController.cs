@@ -100,7 +100,7 @@ public class MovementController : MonoBehaviour {
         // The end check comes after the next roads are gathered but before one is chosen, so
         // reaching the end never indexes an empty dictionary.
         RoadPoint endPoint = RoadPointFromMonument(mapData.end);
-        if ( endPoint.IsEqual (currentRoadPoint) || endPoint.IsEqual (currentRoadPoint) ) {
+        if ( endPoint.IsEqual (currentRoadPoint) ) {
             // This throws if nothing is subscribed, so a listener must be attached before the car
             // reaches the end.
             movementCompleteDelegate();
