@@ -142,12 +142,12 @@ public class MovementController : MonoBehaviour {
     }
     
     private RoadPoint RoadPointFromMonument ( Monument monument ) {
-        // The y axis is flipped against the tile rows: with 5 columns, tile y 0 at position y 1
+        // The y axis is flipped against the tile rows: with 5 rows, tile y 0 at position y 1
         // gives 5 - 0 - 1 + 1 - 1 = 4.
-        int columns = mapData.tiles.GetLength (1);
+        int rows = mapData.tiles.GetLength (1);
         
         float x = monument.tileIndex[0] + monument.positionOnTile.x - 1;
-        float y = columns - monument.tileIndex[1] - 1 + monument.positionOnTile.y - 1;
+        float y = rows - monument.tileIndex[1] - 1 + monument.positionOnTile.y - 1;
         
         return new RoadPoint (x, y);
     }
