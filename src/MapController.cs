@@ -20,7 +20,7 @@ public class MapController : MonoBehaviour {
     }
     
     private void StartMap () {
-        mapData = mapLoader.GetMapList ();
+        mapData = mapLoader.GetMapData ();
         Debug.Log(mapData);
         GetComponent<DisplayMap>().SetData (mapData);
         GetComponent<MovementController>().SetData (mapData);

@@ -17,7 +17,7 @@ public class MapLoader : MonoBehaviour {
         return isReady;
     }
     
-    public MapData GetMapList () {
+    public MapData GetMapData () {
         return mapData;
     }
     
